@@ -64,12 +64,12 @@ namespace RenviTo
 
         public IDocMetadata GetMetadataForFile(string path)
         {
-            return ReadMetadata(File.ReadAllBytes(path));
+            return ReadMetadata(File.ReadAllText(path));
         }
 
         public IDocMetadata GetMetadataForStream(object inputStream)
         {
-            return ReadMetadata(ReadAll(inputStream));
+            return ReadMetadata(Encoding.UTF8.GetString(ReadAll(inputStream)));
         }
 
         public void GrantAccessForFile(string path, IAccessList accessList)
@@ -192,7 +192,7 @@ namespace RenviTo
         private byte[] Unsecure(byte[] secured)
         {
             string text = Encoding.UTF8.GetString(secured);
-            DocRecord metadata = ReadMetadata(secured) ?? throw new Exception("not a secure file");
+            DocRecord metadata = ReadMetadata(text) ?? throw new Exception("not a secure file");
             byte[] content = Convert.FromBase64String(Between(text, ContentStart, ContentEnd));
             using (Aes aes = Aes.Create())
             {
@@ -204,9 +204,9 @@ namespace RenviTo
         /// <summary>
         /// The metadata of a secured file, or null for any other file.
         /// </summary>
-        private static DocRecord ReadMetadata(byte[] bytes)
+        private static DocRecord ReadMetadata(string text)
         {
-            string metadata = Between(Encoding.UTF8.GetString(bytes), MetadataStart, MetadataEnd);
+            string metadata = Between(text, MetadataStart, MetadataEnd);
             return metadata == null ? null : JsonSerializer.Deserialize<DocRecord>(metadata, JsonSerializerOptions.Web);
         }
 

@@ -18,8 +18,8 @@ namespace GarbeRo
         static void Main(string[] args)
         {
             // Environment.Exit does not throw, so this catch only sees failures from argument
-            // parsing and SDK calls. After printing, Main returns normally, so such failures end
-            // with exit code 0, while usage errors end with 1.
+            // parsing and SDK calls. After printing, such failures end with exit code 1, as usage
+            // errors do.
             try
             {
                 int argsCount = args.Length;
@@ -451,6 +451,7 @@ namespace GarbeRo
             catch (Exception e)
         {
             Console.WriteLine(e.ToString());
+            Environment.Exit(1);
         }
     }
 
@@ -901,10 +902,10 @@ namespace GarbeRo
             // The position is set on the unsecured stream, so the offsets count plain-text bytes.
             // For example, 10 and 5 request bytes 10 through 14.
             testStream.Position = rangeStart;
-            testStream.Read(buffer, 0, buffer.Length);
-            // The bytes are decoded as UTF-8. A range that cuts a multi-byte character at either
-            // edge prints replacement characters there.
-            Console.WriteLine(System.Text.Encoding.UTF8.GetChars(buffer, 0, buffer.Length));
+            int readSize = testStream.Read(buffer, 0, buffer.Length);
+            // The bytes read are decoded as UTF-8. A range that cuts a multi-byte character at
+            // either edge prints replacement characters there.
+            Console.WriteLine(System.Text.Encoding.UTF8.GetChars(buffer, 0, readSize));
         }
     }
 

@@ -146,7 +146,9 @@ namespace GarbeRo.Tests
                 Assert.Equal(1, exitCode);
                 Assert.StartsWith("Usage:", output);
                 Assert.Equal((1, "unknown command\n"), folder.Run("no-such-command"));
-                Assert.Contains("unknown doc id: 0000", folder.Run("get-doc-details", "0000").Output);
+                (exitCode, output) = folder.Run("get-doc-details", "0000");
+                Assert.Equal(1, exitCode);
+                Assert.Contains("unknown doc id: 0000", output);
             }
         }
     }

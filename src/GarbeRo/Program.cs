@@ -692,7 +692,7 @@ namespace GarbeRo
             var accessItems = securer.GetAllAccessForDocId(docId);
             Console.WriteLine();
             Console.WriteLine("accesses for doc " + docId);
-            PrintDocAccessItems((object)accessItems as IDocAccessItem[]);
+            PrintDocAccessItems(accessItems as IDocAccessItem[]);
         }
     }
 
@@ -734,9 +734,7 @@ namespace GarbeRo
         ISecurer securer = CreateSecurer();
         Array key = securer.GetKeyForDocId(docId);
 
-        var str = ByteArrayToString(key);
-
-        Console.WriteLine("Key is [{0}]", str);
+        Console.WriteLine("Key is [{0}]", ByteArrayToString(key));
     }
 
     private static void GetDocDetails(string docId)

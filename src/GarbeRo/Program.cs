@@ -755,13 +755,13 @@ namespace GarbeRo
         // target.
         using (System.IO.Stream sourceStream = new System.IO.FileStream(sourcePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
         using (System.IO.Stream targetStream = new System.IO.FileStream(targetPath, System.IO.FileMode.Create, System.IO.FileAccess.Write))
-        using (System.IO.Stream testStream = new InputStreamOnIStream(CreateSecurer().SecureInputStream(new InputIStream(sourceStream), System.IO.Path.GetFileName(sourcePath), "", clientDocId).SecureStream as System.Runtime.InteropServices.ComTypes.IStream))
+        using (System.IO.Stream securedStream = new InputStreamOnIStream(CreateSecurer().SecureInputStream(new InputIStream(sourceStream), System.IO.Path.GetFileName(sourcePath), "", clientDocId).SecureStream as System.Runtime.InteropServices.ComTypes.IStream))
         {
             // The output is copied in 4096-byte chunks until Read returns 0, the end of the
             // secured stream.
             byte[] buffer = new byte[4096];
             int readSize = 0;
-            while ((readSize = testStream.Read(buffer, 0, buffer.Length)) > 0)
+            while ((readSize = securedStream.Read(buffer, 0, buffer.Length)) > 0)
             {
                 targetStream.Write(buffer, 0, readSize);
             }
@@ -878,11 +878,11 @@ namespace GarbeRo
         // the target file is created or overwritten.
         using (System.IO.Stream sourceStream = new System.IO.FileStream(sourcePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
         using (System.IO.Stream targetStream = new System.IO.FileStream(targetPath, System.IO.FileMode.Create, System.IO.FileAccess.Write))
-        using (System.IO.Stream testStream = new InputStreamOnIStream(CreateSecurer().UnsecureInputStream(new InputIStream(sourceStream), null) as System.Runtime.InteropServices.ComTypes.IStream))
+        using (System.IO.Stream unsecuredStream = new InputStreamOnIStream(CreateSecurer().UnsecureInputStream(new InputIStream(sourceStream), null) as System.Runtime.InteropServices.ComTypes.IStream))
         {
             byte[] buffer = new byte[4096];
             int readSize = 0;
-            while ((readSize = testStream.Read(buffer, 0, buffer.Length)) > 0)
+            while ((readSize = unsecuredStream.Read(buffer, 0, buffer.Length)) > 0)
             {
                 targetStream.Write(buffer, 0, readSize);
             }
@@ -894,13 +894,13 @@ namespace GarbeRo
         // This needs a seekable wrapper rather than the input-only one, because the position is
         // set before reading.
         using (System.IO.Stream sourceStream = new System.IO.FileStream(sourcePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
-        using (System.IO.Stream testStream = new FullStreamOnIStream(CreateSecurer().RandomAccessSecureStream(new FullIStream(sourceStream), null) as System.Runtime.InteropServices.ComTypes.IStream))
+        using (System.IO.Stream unsecuredStream = new FullStreamOnIStream(CreateSecurer().RandomAccessSecureStream(new FullIStream(sourceStream), null) as System.Runtime.InteropServices.ComTypes.IStream))
         {
             byte[] buffer = new byte[rangeLength];
             // The position is set on the unsecured stream, so the offsets count plain-text bytes.
             // For example, 10 and 5 request bytes 10 through 14.
-            testStream.Position = rangeStart;
-            int readSize = testStream.Read(buffer, 0, buffer.Length);
+            unsecuredStream.Position = rangeStart;
+            int readSize = unsecuredStream.Read(buffer, 0, buffer.Length);
             // The bytes read are decoded as UTF-8. A range that cuts a multi-byte character at
             // either edge prints replacement characters there.
             Console.WriteLine(System.Text.Encoding.UTF8.GetChars(buffer, 0, readSize));
@@ -943,12 +943,12 @@ namespace GarbeRo
 
     private static void GetMetadataStream(string path)
     {
-        using (System.IO.Stream testStream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+        using (System.IO.Stream sourceStream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
         {
             ISecurer securer = CreateSecurer();
             // Only reading is needed here. The stream is still open while the securer reads the
             // metadata, because the call happens inside the using block.
-            IDocMetadata metadata = securer.GetMetadataForStream(new InputIStream(testStream));
+            IDocMetadata metadata = securer.GetMetadataForStream(new InputIStream(sourceStream));
             if (metadata == null)
             {
                 Console.WriteLine("'{0}' is not a secure file", path);
